@@ -3,39 +3,6 @@ using System.Collections.Generic;
 using JsonFx.Json;
 using UnityEngine;
 
-[System.Serializable]
-public class SaveStageData
-{
-    public int iFinalStage;
-}
-
-[System.Serializable]
-public class CharSaveData
-{
-    public int iGold;
-
-    public string m_CurrSkill;
-    public int iCurrLevel;
-    public int iExp;
-    public int iMaxHP;
-    public int iMaxMP;
-    public int iSTR;
-    public int iCON;
-    public int iDEX;
-    public int iWIS;
-    public int iINT;
-
-    public int iBasicDMG;
-
-    public float fPlayerWalkSPD;
-
-    public List<string> m_SkillList;
-
-    public int iPlayerOwnSwordGroup;
-
-    public string[] m_PocketItemList;
-
-}
 public class BGMManager : MonoBehaviour
 {
     public static BGMManager Instance
