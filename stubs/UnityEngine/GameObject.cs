@@ -53,6 +53,7 @@ namespace UnityEngine
             if (m_ActiveSelf == value || destroyed) return;
             bool was = activeInHierarchy;
             m_ActiveSelf = value;
+            Physics.version++;
             Engine.ActivationChanged(this, was);
         }
 
@@ -64,7 +65,10 @@ namespace UnityEngine
             components.Add(c);
             if (c is Transform) transform = (Transform)c;
             MonoBehaviour b = c as MonoBehaviour;
-            if (b != null) Engine.behaviours.Add(b);
+            if (b != null) Engine.Add(b);
+            if (c is Collider) Engine.colliders.Add((Collider)c);
+            if (c is Rigidbody) Engine.bodies.Add((Rigidbody)c);
+            Physics.version++;
         }
 
         public Component AddComponent(Type type)
@@ -141,6 +145,7 @@ namespace UnityEngine
             if (b != null) Engine.Release(b, activeInHierarchy, true);
             c.destroyed = true;
             components.Remove(c);
+            Physics.version++;
         }
 
         internal void DestroyNow()
@@ -153,6 +158,7 @@ namespace UnityEngine
             if (transform.parent != null) transform.parent.children.Remove(transform);
             destroyed = true;
             foreach (Component c in components) c.destroyed = true;
+            Physics.version++;
         }
     }
 }

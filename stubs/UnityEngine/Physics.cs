@@ -49,7 +49,21 @@ namespace UnityEngine
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public bool isTrigger { get { return m_IsTrigger; } set { m_IsTrigger = value; } }
-        public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
+        Rigidbody body;
+        int bodyVersion = -1;
+
+        public Rigidbody attachedRigidbody
+        {
+            get
+            {
+                if (bodyVersion != Physics.version)
+                {
+                    body = GetComponentInParent<Rigidbody>();
+                    bodyVersion = Physics.version;
+                }
+                return body;
+            }
+        }
 
         internal Vector3 min, max;      // world box of this step
 
@@ -68,14 +82,12 @@ namespace UnityEngine
 
         internal override void UpdateBounds()
         {
-            Vector3 h = m_Size / 2;
-            min = max = transform.TransformPoint(m_Center - h);
-            for (int i = 1; i < 8; i++)
-            {
-                Vector3 p = transform.TransformPoint(m_Center + new Vector3((i & 1) != 0 ? h.x : -h.x, (i & 2) != 0 ? h.y : -h.y, (i & 4) != 0 ? h.z : -h.z));
-                min = Physics.Min(min, p);
-                max = Physics.Max(max, p);
-            }
+            Vector3 c = transform.TransformPoint(m_Center), h = Vector3.Scale(m_Size / 2, transform.lossyScale);
+            Quaternion r = transform.rotation;
+            Vector3 x = r * new Vector3(h.x, 0, 0), y = r * new Vector3(0, h.y, 0), z = r * new Vector3(0, 0, h.z);
+            var extent = new Vector3(Math.Abs(x.x) + Math.Abs(y.x) + Math.Abs(z.x), Math.Abs(x.y) + Math.Abs(y.y) + Math.Abs(z.y), Math.Abs(x.z) + Math.Abs(y.z) + Math.Abs(z.z));
+            min = c - extent;
+            max = c + extent;
         }
 
         // The point of this box nearest to p, in world space.
@@ -210,7 +222,10 @@ namespace UnityEngine
     public static class Physics
     {
         internal static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
-        internal static HashSet<KeyValuePair<Collider, Collider>> contacts = new HashSet<KeyValuePair<Collider, Collider>>();
+        internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        internal static int version;                  // bumped whenever colliders come, go or move parent
+        static int cachedFrame = -1, cachedVersion;
+        static List<Collider> cached = new List<Collider>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
@@ -232,12 +247,22 @@ namespace UnityEngine
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance)
         {
+
+            // The world boxes are taken once a frame, and again when colliders change.
+            if (cachedFrame != Engine.frameCount || cachedVersion != version)
+            {
+                cached = Live();
+                foreach (Collider c in cached) c.UpdateBounds();
+                cachedFrame = Engine.frameCount;
+                cachedVersion = version;
+            }
             var hits = new List<RaycastHit>();
             Vector3 dir = ray.direction.normalized;
-            foreach (Collider c in Live())
+            foreach (Collider c in cached)
             {
                 float d;
-                if (c.Raycast(ray.origin, dir, out d) && d <= maxDistance)
+                if (SlabTest(ray.origin - (c.min + c.max) / 2, dir, (c.max - c.min) / 2, out d) && d <= maxDistance
+                    && c && c.enabled && c.Raycast(ray.origin, dir, out d) && d <= maxDistance)
                     hits.Add(new RaycastHit { collider = c, distance = d, point = ray.origin + dir * d });
             }
             return hits.ToArray();
@@ -246,10 +271,8 @@ namespace UnityEngine
         static List<Collider> Live()
         {
             var live = new List<Collider>();
-            foreach (GameObject go in Engine.objects)
-                if (go.activeInHierarchy)
-                    foreach (Component c in go.components)
-                        if (c is Collider && ((Collider)c).enabled && !c.destroyed) live.Add((Collider)c);
+            foreach (Collider c in Engine.colliders)
+                if (c.enabled && !c.destroyed && c.gameObject.activeInHierarchy) live.Add(c);
             return live;
         }
 
@@ -258,12 +281,8 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             var moves = new Dictionary<Rigidbody, Vector3>();
-            foreach (GameObject go in Engine.objects.ToArray())
-                if (go.activeInHierarchy)
-                {
-                    Rigidbody body = go.GetComponent<Rigidbody>();
-                    if (body != null) moves[body] = body.Integrate(dt);
-                }
+            foreach (Rigidbody body in Engine.bodies.ToArray())
+                if (!body.destroyed && body.gameObject.activeInHierarchy) moves[body] = body.Integrate(dt);
 
             List<Collider> live = Live();
             var grid = new Dictionary<long, List<Collider>>();
@@ -278,14 +297,16 @@ namespace UnityEngine
                 else foreach (long key in Cells(c.min, c.max)) Bucket(grid, key).Add(c);
             }
 
-            var now = new HashSet<KeyValuePair<Collider, Collider>>();
+            var now = new HashSet<(Collider, Collider)>();
+            var seen = new HashSet<Collider>();
             foreach (var pair in bodies)
             {
                 Collider a = pair.Key;
                 Vector3 move;
                 moves.TryGetValue(pair.Value, out move);
                 Vector3 sweptMin = Min(a.min, a.min - move), sweptMax = Max(a.max, a.max - move);
-                var seen = new HashSet<Collider>(large);
+                seen.Clear();
+                seen.UnionWith(large);
                 foreach (long key in Cells(sweptMin, sweptMax))
                 {
                     List<Collider> cell;
@@ -297,8 +318,8 @@ namespace UnityEngine
                     bool bIsBody = bodies.TryGetValue(b, out other);
                     if (b == a || other == pair.Value) continue;
                     // A pair of two bodies is met from both sides and kept under one key.
-                    var key = bIsBody && b.GetHashCode() < a.GetHashCode() ? new KeyValuePair<Collider, Collider>(b, a) : new KeyValuePair<Collider, Collider>(a, b);
-                    if (!now.Contains(key) && (move.sqrMagnitude > 0 ? Swept(a, move, b) : a.Overlaps(b))) now.Add(key);
+                    var key = bIsBody && b.GetHashCode() < a.GetHashCode() ? (b, a) : (a, b);
+                    if (!now.Contains(key) && (move.sqrMagnitude > 0 ? Swept(a, move, b) : BoxesOverlap(a, b) && a.Overlaps(b))) now.Add(key);
                 }
             }
 
@@ -306,13 +327,13 @@ namespace UnityEngine
             contacts = now;
             foreach (var pair in now)
             {
-                if (pair.Key.isTrigger || pair.Value.isTrigger)
+                if (pair.Item1.isTrigger || pair.Item2.isTrigger)
                     Report(pair, before.Contains(pair) ? "OnTriggerStay" : "OnTriggerEnter");
-                else if (!before.Contains(pair) && (Dynamic(pair.Key) || Dynamic(pair.Value)))
+                else if (!before.Contains(pair) && (Dynamic(pair.Item1) || Dynamic(pair.Item2)))
                     Report(pair, "OnCollisionEnter");
             }
             foreach (var pair in before)
-                if (!now.Contains(pair) && (pair.Key.isTrigger || pair.Value.isTrigger) && Usable(pair.Key) && Usable(pair.Value))
+                if (!now.Contains(pair) && (pair.Item1.isTrigger || pair.Item2.isTrigger) && Usable(pair.Item1) && Usable(pair.Item2))
                     Report(pair, "OnTriggerExit");
         }
 
@@ -324,10 +345,10 @@ namespace UnityEngine
 
         static bool Usable(Collider c) { return c && c.enabled && c.gameObject.activeInHierarchy; }
 
-        static void Report(KeyValuePair<Collider, Collider> pair, string message)
+        static void Report((Collider, Collider) pair, string message)
         {
-            Send(pair.Key, pair.Value, message);
-            Send(pair.Value, pair.Key, message);
+            Send(pair.Item1, pair.Item2, message);
+            Send(pair.Item2, pair.Item1, message);
         }
 
         static void Send(Collider to, Collider other, string message)

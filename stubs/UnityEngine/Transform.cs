@@ -74,6 +74,7 @@ namespace UnityEngine
             if (m_Parent != null) m_Parent.children.Remove(this);
             m_Parent = p;
             if (p != null) p.children.Add(this);
+            Physics.version++;
         }
 
         public Transform Find(string path)
