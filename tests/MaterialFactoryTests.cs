@@ -1,6 +1,4 @@
-using UnityEngine;
 using UnityEngine.PostProcessing;
-using Xunit;
 
 public class MaterialFactoryTests : World
 {
