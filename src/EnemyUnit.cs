@@ -150,7 +150,7 @@ public class EnemyUnit : MonoBehaviour {
 
         MonsterObject.AddComponent<SphereCollider>();
         // This prefab sits lower than the others, so its hit sphere is centred lower.
-        if (strPrefabName == "zombie18")
+        if (strPrefabName == "Zombie18")
         {
             MonsterObject.GetComponent<SphereCollider>().center = new Vector3(0, 0.1f, 0);
         } else
