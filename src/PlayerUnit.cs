@@ -1277,7 +1277,7 @@ public class PlayerUnit : MonoBehaviour {
         m_JumpBTN.enabled = false;
         m_JumpBTN.GetComponent<Image>().color = new Color(1, 1, 1, 66f / 255f);
         // 기력 1 회복
-        if (iCurrMP + 1 < iMaxHP)
+        if (iCurrMP + 1 < iMaxMP)
             iCurrMP += 1;
 
         // 최대 9999프레임간 작동
