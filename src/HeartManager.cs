@@ -280,9 +280,7 @@ public class HeartManager : MonoBehaviour {
                     iRemainSec = iSecPerFillaHeart;
                 }
 
-                // The loop bound is re-read each pass while iCurrHeartCount rises, so it can end
-                // before every missing life is checked.
-                for (int i = 0; i < iTotalHeartCount - iCurrHeartCount; i++)
+                for (int i = 0, iMissing = iTotalHeartCount - iCurrHeartCount; i < iMissing; i++)
                 {
 
                     if (iDiffTimeSec - iSecPerFillaHeart >= 0)
