@@ -52,7 +52,7 @@ namespace UnityEngine
         Rigidbody body;
         int bodyVersion = -1;
 
-        public Rigidbody attachedRigidbody
+        internal Rigidbody attachedRigidbody
         {
             get
             {

@@ -56,9 +56,8 @@ namespace UnityEngine
     {
         internal readonly Dictionary<int, float> floats = new Dictionary<int, float>();
 
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
-        public Shader shader { get; private set; }
         public Vector2 mainTextureOffset { get; set; }
 
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
