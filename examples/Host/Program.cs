@@ -14,7 +14,8 @@ Application.logMessageReceived += (message, stack, type) =>
 };
 
 // A fresh save folder each run, as on a new install.
-Host.PersistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
+string saves = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-example-" + Guid.NewGuid().ToString("N"));
+Host.PersistentDataPath = saves;
 
 string scene = null;
 int frames = 0;
@@ -85,5 +86,6 @@ Console.WriteLine("-- Auto attack on --");
 GameObject.Find("GameManager").GetComponent<GameManager>().AutoToggle();
 Run(180f);
 Application.Quit();
+System.IO.Directory.Delete(saves, true);
 Console.WriteLine(errors == 0 ? "Done: no error logged." : $"Done: {errors} error(s) logged.");
 return errors == 0 ? 0 : 1;
