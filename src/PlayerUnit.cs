@@ -1018,7 +1018,7 @@ public class PlayerUnit : MonoBehaviour {
 			MonsterObject.tag = "CivilBody";
 
             // 무투가인 경우 전장 기준 일부 무작위 용사로 변경
-            if(iATKType != 5 && strName != "Prince")
+            if(iATKType != 5 && strName != "Prince" && strName != "왕자")
             {
                 if (!m_GameManager.bLastMode)
                 {

@@ -74,12 +74,13 @@ public class DayAndEndTests : World
     public void Castle_city_in_korean_holds_the_castle_the_prince_and_five_guards_from_stage_level_4()
     {
         Host.Language = SystemLanguage.Korean;
+        Random.InitState(12);
         var game = Battle(1);
         Assert.Equal(4, game.iStageLv);
         Assert.Equal("Castle(Clone)", game.GetComponent<MapGenerator>().m_EnvUnitsMemory[0].name);
         var gateUnits = game.m_CurrCompanionList.Where(unit => unit.transform.parent == game.m_EnemyRoot.transform).ToList();
         Assert.Equal(6, gateUnits.Count);
-        Assert.Single(gateUnits, unit => unit.strName == "왕자" && unit.iNum == 1);
+        Assert.False(Assert.Single(gateUnits, unit => unit.strName == "왕자" && unit.iNum == 1).bIsHero);
         Assert.All(gateUnits.Where(unit => unit.iNum != 1), unit => Assert.InRange(unit.iNum, 2, 17));
         Assert.Equal("좀비", game.m_EnemyList[0].strName);
         Assert.Equal("포션(HP)", game.m_ItemList[0].strName);
