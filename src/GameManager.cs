@@ -496,7 +496,7 @@ return;
 			if (m_ProjectileList.Count > 30) {
 				
 
-				for (int i=0; i<m_ProjectileList.Count; i++) {
+				for (int i=m_ProjectileList.Count-1; i>=0; i--) {
 				if (m_ProjectileList[i].bThisWillbeDestroyed && (Random.Range (0,100) < 70)) {
 					m_ProjectileList[i].DestructSelf (2);
 					m_ProjectileList.Remove (m_ProjectileList[i]);

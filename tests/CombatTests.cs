@@ -110,7 +110,7 @@ public class CombatTests : World
         Assert.Equal(40, game.m_WeaponRoot.GetComponentsInChildren<Projectile>().Length);
         Host.Run(2.2f);
         int left = game.m_WeaponRoot.GetComponentsInChildren<Projectile>().Length;
-        Assert.InRange(left, 1, 30);
+        Assert.InRange(left, 1, 18);
         Assert.Equal(left, game.m_ProjectileList.Count(sword => sword));
     }
 
