@@ -620,6 +620,7 @@ return;
         yield return new WaitForSeconds (1f);
 
         StartCoroutine(m_PlayerUnit.RestartSceneInWin());
+        break;
       }
       
 

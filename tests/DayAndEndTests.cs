@@ -141,6 +141,13 @@ public class DayAndEndTests : World
         Assert.Equal(1, BGMManager.iFinalStage);
         Assert.Equal("{\"iFinalStage\":1}", File.ReadAllText(SavedFile("SaveStageData")));
         Assert.True(File.Exists(SavedFile("CharSaveData")));
+
+        for (int frame = 0; frame < 600; frame++)
+        {
+            foreach (var zombie in game.m_CurrEnemyList.ToList()) zombie.DMGReciever(999999, false, false, hero, 1);
+            Host.Frame();
+        }
+        Assert.InRange(game.iSurvivedScore, score + 100000, score + 101000);
     }
 
     [Fact]
