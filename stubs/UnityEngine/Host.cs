@@ -69,10 +69,11 @@ namespace UnityEngine
 
         public static void LiftTouch() { Input.touches.Clear(); }
 
+        // A stick let go springs back to the middle.
         public static void Joystick(string name, Vector2 position, bool held)
         {
             UltimateJoystick joystick = UltimateJoystick.joysticks[name];
-            joystick.position = position;
+            joystick.position = held ? position : Vector2.zero;
             joystick.held = held;
         }
 

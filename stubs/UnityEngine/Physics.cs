@@ -5,11 +5,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Acceleration = 5 }
 
     public struct Ray
     {
-        public Ray(Vector3 origin, Vector3 direction) : this()
+        internal Ray(Vector3 origin, Vector3 direction) : this()
         {
             this.origin = origin;
             this.direction = direction;
@@ -37,9 +37,9 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider { get; internal set; }
+        internal Collider collider;
+
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public class Collider : Component
@@ -179,17 +179,13 @@ namespace UnityEngine
 
         public void AddForce(Vector3 f, ForceMode mode)
         {
-            if (mode == ForceMode.Force) force += f / m_Mass;
-            else if (mode == ForceMode.Acceleration) force += f;
-            else m_Velocity += mode == ForceMode.Impulse ? f / m_Mass : f;
+            force += mode == ForceMode.Force ? f / m_Mass : f;
         }
 
         public void AddRelativeTorque(Vector3 t, ForceMode mode)
         {
             Vector3 world = transform.rotation * t;
-            if (mode == ForceMode.Force) torque += world / m_Mass;
-            else if (mode == ForceMode.Acceleration) torque += world;
-            else m_AngularVelocity += mode == ForceMode.Impulse ? world / m_Mass : world;
+            torque += mode == ForceMode.Force ? world / m_Mass : world;
         }
 
         // One fixed step: forces, gravity, the angular cap, then the move. Returns the distance moved.
