@@ -16,16 +16,11 @@ namespace UnityEngine
         public string tag { get; set; }
         public GameObject gameObject { get { return this; } }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, typeof(Transform), false) { }
 
+        // Only the transform's kind is taken from the list: a UI object has a RectTransform.
         public GameObject(string name, params Type[] components)
-            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform), false)
-        {
-            foreach (Type t in components)
-                if (t != typeof(RectTransform) && t != typeof(Transform)) AddComponent(t);
-        }
+            : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0 ? typeof(RectTransform) : typeof(Transform), false) { }
 
         internal GameObject(string name, Type transformType, bool asset)
         {

@@ -89,14 +89,7 @@ namespace UnityEngine
         static Object Clone(Object original, Transform parent, bool placed, Vector3? position, Quaternion? rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? (original as Component)?.gameObject;
-            if (srcRoot == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopyFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject srcRoot = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneObject(srcRoot, map);

@@ -42,7 +42,7 @@ namespace UnityEngine
         public GameObject gameObject { get { return collider.gameObject; } }
     }
 
-    public class Collider : Component
+    public abstract class Collider : Component
     {
         [SerializeField] bool m_Enabled = true;
         [SerializeField] bool m_IsTrigger;
@@ -67,9 +67,9 @@ namespace UnityEngine
 
         internal Vector3 min, max;      // world box of this step
 
-        internal virtual void UpdateBounds() { }
-        internal virtual bool Raycast(Vector3 origin, Vector3 dir, out float distance) { distance = 0; return false; }
-        internal virtual bool Overlaps(Collider other) { return Physics.BoxesOverlap(this, other); }
+        internal abstract void UpdateBounds();
+        internal abstract bool Raycast(Vector3 origin, Vector3 dir, out float distance);
+        internal abstract bool Overlaps(Collider other);
     }
 
     public class BoxCollider : Collider
