@@ -57,6 +57,7 @@ public class LobbyManager : MonoBehaviour
 			BGMManager.Instance.MusicStart();
 		}
 		StartCoroutine(SecCounter());
+		bCanSunRiseOrSet = true;
 		StartCoroutine(DayTimeController());
 		m_MapGenerator = GetComponent<MapGenerator>();
 		StartCoroutine(Init());

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 public class LobbyTests : World
 {
     [Fact]
-    public void Lobby_start_shows_the_world_loads_stage_progress_plays_music_and_turns_the_sky()
+    public void Lobby_start_shows_the_world_loads_stage_progress_plays_music_and_turns_the_sky_to_night_and_back()
     {
         Directory.CreateDirectory(SaveFolder);
         File.WriteAllText(SavedFile("SaveStageData"), "{\"iFinalStage\":1}");
@@ -18,7 +18,13 @@ public class LobbyTests : World
         Assert.True(BGMManager.Instance.m_AudioSources[0].isPlaying);
 
         Host.Run(60f);
+        Assert.False(lobby.bIsDay);
+        Assert.True(lobby.m_Stars.gameObject.activeSelf);
+        Assert.Equal(0f, lobby.m_LightInfo.intensity);
+        Host.Run(60f);
         Assert.True(lobby.bIsDay);
+        Assert.False(lobby.m_Stars.gameObject.activeSelf);
+        Assert.True(lobby.m_LightInfo.intensity > 0.9f);
         Assert.NotEqual(Quaternion.identity, lobby.m_Light.transform.localRotation);
         Assert.True(lobby.m_SkyDomeRenderer.materials[0].mainTextureOffset.x > -0.25f);
         Assert.True(BGMManager.Instance.m_AudioSources[0].volume > 0.49f);
