@@ -2792,15 +2792,9 @@ public class PlayerUnit : MonoBehaviour {
             }
         }
         // 판매옵션 초기화 : 2번에 있던놈 1번으로 포인터 캐시 이동시키기
-        if (m_Civil.m_BuyItems[1].m_UnitItem != null)
-        {
-            m_Civil.m_BuyItems[0].m_UnitItem = m_Civil.m_BuyItems[1].m_UnitItem;
-        }
+        m_Civil.m_BuyItems[0].m_UnitItem = m_Civil.m_BuyItems[1].m_UnitItem;
         m_Civil.m_BuyItems[0].IMG_Item.sprite = null;
-        if (m_Civil.m_BuyItems[1].iRealPrice != 0)
-        {
-            m_Civil.m_BuyItems[0].iRealPrice = m_Civil.m_BuyItems[1].iRealPrice;
-        }
+        m_Civil.m_BuyItems[0].iRealPrice = m_Civil.m_BuyItems[1].iRealPrice;
         // 판매옵션 2번 초기화
         m_Civil.m_BuyItems[1].m_UnitItem = null;
         m_Civil.m_BuyItems[1].IMG_Item.sprite = null;

@@ -264,7 +264,7 @@ public class PlayerSystemsTests : World
     // ---- trade
 
     [Fact]
-    public void Meeting_a_merchant_lets_the_player_buy_its_item_and_sell_one_of_two_pocket_items_which_the_merchant_uses()
+    public void Meeting_a_merchant_lets_the_player_buy_its_item_and_sell_its_pocket_items_which_the_merchant_uses()
     {
         var game = Battle();
         var player = game.m_PlayerUnit;
@@ -299,6 +299,15 @@ public class PlayerSystemsTests : World
         merchant.transform.position = new Vector3(50, 0, 50);
         Host.Run(0.05f);
         Assert.False(merchant.m_TradeUI.activeSelf);
+
+        // Back with a Shield, it is offered; sold, its slot is left empty.
+        player.m_PocketItemList[0] = Item(game, 41);
+        merchant.transform.position = new Vector3(0, 0, 3);
+        Host.Run(0.05f);
+        Assert.Equal("Shield", merchant.m_BuyItems[0].Text_ItemName.text);
+        merchant.SellItem1(merchant);
+        Assert.Empty(player.m_PocketItemList);
+        Assert.Equal((null, 0), (merchant.m_BuyItems[0].m_UnitItem, merchant.m_BuyItems[0].iRealPrice));
     }
 
     [Theory]
