@@ -4051,9 +4051,11 @@ public class PlayerUnit : MonoBehaviour {
     // 거래 UI 소거
     public void BackTradeUI()
     {
-        // Clears the buy slot items on every call, even when the window is not open.
+        // Clears the buy slot items and prices on every call, even when the window is not open.
         m_BuyItems[0].m_UnitItem = null;
         m_BuyItems[1].m_UnitItem = null;
+        m_BuyItems[0].iRealPrice = 0;
+        m_BuyItems[1].iRealPrice = 0;
 
         if (m_TradeUI.gameObject.activeSelf)
         {

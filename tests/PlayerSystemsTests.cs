@@ -300,11 +300,12 @@ public class PlayerSystemsTests : World
         Host.Run(0.05f);
         Assert.False(merchant.m_TradeUI.activeSelf);
 
-        // Back with a Shield, it is offered; sold, its slot is left empty.
+        // Back with a Shield, it is offered at a price of its own; sold, its slot is left empty.
         player.m_PocketItemList[0] = Item(game, 41);
         merchant.transform.position = new Vector3(0, 0, 3);
         Host.Run(0.05f);
         Assert.Equal("Shield", merchant.m_BuyItems[0].Text_ItemName.text);
+        Assert.InRange(merchant.m_BuyItems[0].iRealPrice, 96, 143);
         merchant.SellItem1(merchant);
         Assert.Empty(player.m_PocketItemList);
         Assert.Equal((null, 0), (merchant.m_BuyItems[0].m_UnitItem, merchant.m_BuyItems[0].iRealPrice));
