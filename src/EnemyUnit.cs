@@ -257,18 +257,18 @@ public class EnemyUnit : MonoBehaviour {
             // Leaving the square of half-width iMaxDistance on x or z makes the unit fall and die.
             // SlowlyFallen ignores repeat calls once bIsFalling is set, so starting it every tick
             // is harmless.
-            if (gameObject.transform.localPosition.x > iMaxDistance)
+            if (gameObject.transform.position.x > iMaxDistance)
             {
                 StartCoroutine(SlowlyFallen());
-            } else if (gameObject.transform.localPosition.x < -iMaxDistance)
-            {
-                StartCoroutine(SlowlyFallen());
-            }
-            if (gameObject.transform.localPosition.z > iMaxDistance)
+            } else if (gameObject.transform.position.x < -iMaxDistance)
             {
                 StartCoroutine(SlowlyFallen());
             }
-            else if (gameObject.transform.localPosition.z < -iMaxDistance)
+            if (gameObject.transform.position.z > iMaxDistance)
+            {
+                StartCoroutine(SlowlyFallen());
+            }
+            else if (gameObject.transform.position.z < -iMaxDistance)
             {
                 StartCoroutine(SlowlyFallen());
             }

@@ -665,17 +665,17 @@ public class PlayerUnit : MonoBehaviour {
             if (!bIsFlyingNow)
             {
                 // 이동 제한 낙하 코루틴
-                if (gameObject.transform.localPosition.x > iMaxDistance)
+                if (gameObject.transform.position.x > iMaxDistance)
                 {
                     StartCoroutine(SlowlyFallen());
-                } else if (gameObject.transform.localPosition.x < -iMaxDistance)
+                } else if (gameObject.transform.position.x < -iMaxDistance)
                 {
                     StartCoroutine(SlowlyFallen());
                 }
-                if (gameObject.transform.localPosition.z > iMaxDistance)
+                if (gameObject.transform.position.z > iMaxDistance)
                 {
                     StartCoroutine(SlowlyFallen());
-                } else if (gameObject.transform.localPosition.z < -iMaxDistance)
+                } else if (gameObject.transform.position.z < -iMaxDistance)
                 {
                     StartCoroutine(SlowlyFallen());
                 }

@@ -306,9 +306,12 @@ public class CombatTests : World
     public void A_zombie_with_no_one_in_reach_wanders_and_one_that_leaves_the_map_falls_to_death()
     {
         var game = Quiet();
-        var zombie = Zombie(game, new Vector3(350, 0, 0));
+        var house = new GameObject("House").transform;
+        house.position = new Vector3(0, 0, 300);
+        var zombie = game.SummonMonster(house, new Vector3(350, 0, 0), false, true);
         Host.Run(3f);
         Assert.NotEqual(new Vector3(350, 0, 0), zombie.transform.position);
+        Assert.Equal(0f, zombie.transform.position.y);
         Assert.Null(zombie.m_CurrentCompanion);
 
         zombie.transform.position = new Vector3(350, 0, 401);
@@ -367,6 +370,17 @@ public class CombatTests : World
         Assert.Equal(atkType == 2, zombie.m_SpineBody.GetComponentInChildren<Arrow>() != null);
         Assert.Equal(atkType == 3, magic);
         Assert.Equal(zombie, guard.m_CurrentEnemy);
+    }
+
+    [Fact]
+    public void A_survivor_of_a_house_falls_when_it_leaves_the_map_not_the_houses_square()
+    {
+        var game = Quiet();
+        var house = new GameObject("House").transform;
+        house.position = new Vector3(0, 0, 300);
+        var survivor = game.SummonCivil(house, new Vector3(350, 0, 401), true);
+        Host.Run(0.5f);
+        Assert.True(survivor.transform.position.y < -10);
     }
 
     [Fact]
