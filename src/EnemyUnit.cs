@@ -216,6 +216,7 @@ public class EnemyUnit : MonoBehaviour {
         gameObject.SetActive(true);
         AdjustLevel();
         StartCoroutine(KickInit());
+        StartCoroutine(SlowUpdate());
     }
 
     /// <summary>

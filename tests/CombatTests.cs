@@ -399,7 +399,7 @@ public class CombatTests : World
     }
 
     [Fact]
-    public void Losing_the_prince_fails_the_game_and_a_slain_survivor_rises_as_a_zombie_where_it_fell()
+    public void Losing_the_prince_fails_the_game_and_a_slain_survivor_rises_as_a_zombie_where_it_fell_that_falls_off_the_map()
     {
         var game = Quiet();
         var prince = game.SummonPrince(game.m_EnemyRoot.transform, new Vector3(-50, 0, -50));
@@ -419,6 +419,9 @@ public class CombatTests : World
         EnemyUnit risen = Assert.Single(game.m_CurrEnemyList);
         Assert.Equal(new Vector3(60, 0, 40), risen.transform.position);
         Assert.Equal(game.m_EnemyRoot.transform, risen.transform.parent);
+        risen.transform.position = new Vector3(420, 0, 40);
+        Host.Run(0.5f);
+        Assert.True(risen.transform.position.y < -10);
     }
 
     [Theory]
