@@ -1071,7 +1071,7 @@ public class PlayerUnit : MonoBehaviour {
                 // A hero with 100 base HP gets 100 + 1000..1499 + 500, so 1600 to 2099 HP.
                 iMaxHP = iMaxHP + (Random.Range(1000, 1500)) + (iMaxHP * 5);
                 iCurrHP = iMaxHP;
-                iDMG = iDMG + (Random.Range(300, 700));
+                iBasicDMG = iBasicDMG + (Random.Range(300, 700));
                 fVelocity = fVelocity * 1.1f;
                 iCON = iCON * 3;
                 iSTR = iSTR * 3;

@@ -358,7 +358,7 @@ public class CombatTests : World
         var game = Quiet();
         var guard = Survivor(game, new Vector3(100, 0, 0), atkType);
         var zombie = Zombie(game, new Vector3(130, 0, 0));
-        int hp = zombie.iCurrHP;
+        int hp = zombie.iCurrHP = zombie.iMaxHp = 100000;
 
         bool magic = false;
         for (int i = 0; i < 240 && zombie.iCurrHP == hp; i++)
@@ -370,6 +370,21 @@ public class CombatTests : World
         Assert.Equal(atkType == 2, zombie.m_SpineBody.GetComponentInChildren<Arrow>() != null);
         Assert.Equal(atkType == 3, magic);
         Assert.Equal(zombie, guard.m_CurrentEnemy);
+    }
+
+    [Fact]
+    public void In_the_last_mode_every_guard_is_a_hero_whose_blows_carry_its_damage_bonus_ten_times()
+    {
+        var game = Quiet();
+        game.bLastMode = true;
+        var hero = Survivor(game, new Vector3(100, 0, 0), 1);
+        var zombie = Zombie(game, new Vector3(130, 0, 0));
+        zombie.iCurrHP = zombie.iMaxHp = 100000;
+
+        for (int i = 0; i < 600 && zombie.iCurrHP == 100000; i++) Host.Frame();
+        Assert.Equal("Hero", hero.strName);
+        Assert.Equal(10 * hero.iBasicDMG, 100000 - zombie.iCurrHP);
+        Assert.True(hero.iBasicDMG >= hero.iDMG + 300);
     }
 
     [Fact]
