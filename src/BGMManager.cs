@@ -15,15 +15,11 @@ public class BGMManager : MonoBehaviour
     private static BGMManager instance = null;
 
     /// <summary>
-    /// The flags are reset before the duplicate check, so a duplicate's Awake still sets them all
-    /// back to true.
+    /// The flags are reset after the duplicate check, so a duplicate's Awake keeps the player's
+    /// settings.
     /// </summary>
     void Awake()
     {
-        bMusicOn = true;
-        bSoundOn = true;
-        bTipOn = true;
-
         if (Application.systemLanguage == SystemLanguage.Korean)
         {
             bIsKorean = true;
@@ -40,6 +36,10 @@ public class BGMManager : MonoBehaviour
             DestroyImmediate(gameObject);
             return;
         }
+
+        bMusicOn = true;
+        bSoundOn = true;
+        bTipOn = true;
 
         instance = this;
         DontDestroyOnLoad(gameObject);

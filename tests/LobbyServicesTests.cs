@@ -183,6 +183,13 @@ public class LobbyServicesTests : World
         BGMManager.bSoundOn = true;
         bgm.SoundPlay(2);
         Assert.Equal(1, effect.plays);
+
+        BGMManager.bMusicOn = BGMManager.bSoundOn = false;
+        var copy = Inactive<BGMManager>("BGMManager");
+        copy.gameObject.SetActive(true);          // a scene that holds its own copy loads
+        Assert.False(copy);
+        Assert.Same(bgm, BGMManager.Instance);
+        Assert.False(BGMManager.bMusicOn || BGMManager.bSoundOn);
     }
 
     [Fact]
