@@ -71,10 +71,11 @@ public class GPGSManager : MonoBehaviour
         }
     }
     /// <summary>
-    /// LoadScores answers through a callback, so the value returned here is the one set before that
-    /// callback runs, unless the platform calls it synchronously.
+    /// LoadScores answers through a callback, usually after this method has returned, so the rank
+    /// it finds is handed to rankLoaded; the value returned is the one set before that callback
+    /// runs, unless the platform calls it synchronously.
     /// </summary>
-    public long GetTotalRank()
+    public long GetTotalRank(System.Action<long> rankLoaded = null)
     {
         // Sentinel returned while no score row for the local user has been matched.
         int tempRank = 9999999;
@@ -96,6 +97,10 @@ public class GPGSManager : MonoBehaviour
             {
                 // A null score list gives a second sentinel, distinct from "user not found".
                 tempRank = 7777777;
+            }
+            if (rankLoaded != null)
+            {
+                rankLoaded(tempRank);
             }
         });
         return tempRank;

@@ -204,7 +204,10 @@ public class LobbyServicesTests : World
         gpgs.ReportScore(500);
         Assert.Equal(500, PlayGamesPlatform.boards[Board]["me"]);
 
-        Assert.Equal(2, gpgs.GetTotalRank());
+        long rank = 0;
+        gpgs.GetTotalRank(found => rank = found);
+        Host.Frame();                              // the service answers later
+        Assert.Equal(2, rank);
         gpgs.PlzShowLeaderboardUI();
         Assert.Equal(new[] { Board }, PlayGamesPlatform.shownLeaderboards);
 
@@ -223,13 +226,18 @@ public class LobbyServicesTests : World
         Lobby();
         var gpgs = GPGSManager.Instance;
         Assert.False(Social.Active.localUser.authenticated);
-        Assert.Equal(7777777, gpgs.GetTotalRank());
+        long rank = 0;
+        gpgs.GetTotalRank(found => rank = found);
+        Host.Frame();
+        Assert.Equal(7777777, rank);
         gpgs.PlzShowLeaderboardUI();
         Assert.Equal(new[] { Board }, PlayGamesPlatform.shownLeaderboards);
 
         Host.PlayGamesSignInFails = false;
         gpgs.SignIn();
-        Assert.Equal(9999999, gpgs.GetTotalRank());
+        gpgs.GetTotalRank(found => rank = found);
+        Host.Frame();
+        Assert.Equal(9999999, rank);
     }
 
     [Fact]

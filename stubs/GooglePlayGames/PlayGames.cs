@@ -1,6 +1,7 @@
 // Stand-in for the Google Play Games plug-in (a sign-in and leaderboard service, not rebuilt): the
 // local player signs in at once, unless the host says sign-in fails; reported scores are kept in
-// memory, the best per player, and LoadScores ranks them best first (null while not signed in).
+// memory, the best per player, and LoadScores ranks them best first (null while not signed in),
+// answering in the next frame as the service answers later.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -94,14 +95,15 @@ namespace GooglePlayGames
         {
             if (!user.authenticated)
             {
-                callback(null);
+                Engine.answers.Add(() => callback(null));
                 return;
             }
             Dictionary<string, long> scores;
             if (!boards.TryGetValue(leaderboardID, out scores)) scores = new Dictionary<string, long>();
             int rank = 0;
-            callback(scores.OrderByDescending(s => s.Value)
-                .Select(s => (IScore)new Score { userID = s.Key, value = s.Value, rank = ++rank }).ToArray());
+            IScore[] ranked = scores.OrderByDescending(s => s.Value)
+                .Select(s => (IScore)new Score { userID = s.Key, value = s.Value, rank = ++rank }).ToArray();
+            Engine.answers.Add(() => callback(ranked));
         }
 
         public void ShowLeaderboardUI(string leaderboardId) { shownLeaderboards.Add(leaderboardId); }
