@@ -532,7 +532,7 @@ return;
       }
 		iHourPermanent++;
 
-		if (iHourPermanent % 126 == 126) {
+		if (iHourPermanent % 126 == 0) {
 		StartCoroutine (DayLightCalibrator ( 360 - lightTimeNum / 126 * 126 ));
 		}
 

@@ -227,7 +227,7 @@ public class LobbyManager : MonoBehaviour
 			
 			iHourPermanent++;
 			
-			if(iHourPermanent % 126 == 126)
+			if(iHourPermanent % 126 == 0)
 			{
 				//dayTime is Max 360degree
 				StartCoroutine(DayLightCalibrator(360 - (((float)lightTimeNum/126) * 126)));
