@@ -93,6 +93,7 @@ public class UIEndDisplay : MonoBehaviour
         {
             Text_FinalRank.text = "Rank\nLoading";
         }
+        TempRankAdjustor(string.Empty);
         StartCoroutine(Init());
         
     }
@@ -110,7 +111,7 @@ public class UIEndDisplay : MonoBehaviour
         }
 
         // tempRank uses the codes 8888888 for a load error, 9999999 for not ranked and 7777777 for
-        // loading. Anything else is shown as a real rank.
+        // loading. Anything else but empty is shown as a real rank.
         if (tempRank == "8888888")  // 기록을 불러오는 중 오류 발생
         {
             Text_FinalRank.text = "Rank\nError";
@@ -130,7 +131,7 @@ public class UIEndDisplay : MonoBehaviour
                 Text_FinalRank.text = "Rank\nInfo";
             }
         }
-        else
+        else if (tempRank != string.Empty)
         {
             // The English suffix is chosen for ranks 1, 2 and 3 only, so 11, 21 and 22 all get
             // "th".
