@@ -8,6 +8,7 @@ public class UnitLvUpDisplay : MonoBehaviour
 {
     public UnitPerkSlot[] m_PerkSlots;
     public GameManager m_GameManager;
+    public bool bIsPerkSelected;
 
     private void Awake()
     {

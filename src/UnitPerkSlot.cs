@@ -26,6 +26,12 @@ public class UnitPerkSlot : MonoBehaviour
 
     public void SelectThisPerk()
     {
+        // One perk a window: a further tap before the window is destroyed is ignored.
+        if (GetComponentInParent<UnitLvUpDisplay>().bIsPerkSelected)
+        {
+            return;
+        }
+        GetComponentInParent<UnitLvUpDisplay>().bIsPerkSelected = true;
         if (iType == 1)
         {
             if (strStatName == "STR")
