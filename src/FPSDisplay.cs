@@ -24,7 +24,7 @@ public class FPSDisplay : MonoBehaviour
 		iCount++;
 		// fps is set in OnGUI, so this uses the value from the last drawn frame.
 		totalFPS += fps;
-		averageFPS = (totalFPS + fps) / iCount;
+		averageFPS = totalFPS / iCount;
 	}
 
 	void OnGUI()
