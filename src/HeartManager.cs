@@ -254,7 +254,8 @@ public class HeartManager : MonoBehaviour {
     /// </summary>
     public void ChargeTimeSec(int iDiffSec)
     {
-        int iDiffTimeSec = iDiffSec;
+        // A clock set back gives a negative difference, which credits no time.
+        int iDiffTimeSec = Math.Max(iDiffSec, 0);
 
         // Enough time for iTotalHeartCount whole refills fills every slot at once; the division
         // truncates.
@@ -391,8 +392,7 @@ public class HeartManager : MonoBehaviour {
 
             newVer_ServerPlayTime = TimeNow.ToLocalTime();
             tempDiff = newVer_ServerPlayTime.ToLocalTime() - LastSavedTime.ToLocalTime();
-            // A clock set back gives a negative difference, and that path adds the difference to
-            // iRemainSec.
+            // A clock set back gives a negative difference, which ChargeTimeSec credits as none.
             ChargeTimeSec((int)tempDiff.TotalSeconds);
         }
     }

@@ -280,7 +280,7 @@ public class LobbyServicesTests : World
     [InlineData(1, 6, 100, 100 + 3 * 600 + 250, 5, 350)]
     [InlineData(3, 4, 100, 100, 4, 0)]
     [InlineData(2, 4, 100, 710, 4, 0)]
-    [InlineData(1, 6, 100, -50, 1, 150)]
+    [InlineData(1, 6, 100, -50, 1, 100)]
     [InlineData(4, 4, 300, 100, 4, 0)]
     public void Time_away_refills_hearts_and_leaves_the_rest_on_the_timer(int current, int total, int remainSec, int secondsAway, int hearts, int toGo)
     {
