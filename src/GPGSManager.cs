@@ -115,8 +115,7 @@ public class GPGSManager : MonoBehaviour
 
     public void PlzShowLeaderboardUI()
     {
-        // When not signed in, sign-in is started and the call still falls through to
-        // ShowLeaderboardUI below without waiting for it.
+        // When not signed in, sign-in is started and the board is shown once it succeeds.
         if (!Social.Active.localUser.authenticated)
         {
             Social.Active.localUser.Authenticate(success =>
@@ -128,6 +127,7 @@ public class GPGSManager : MonoBehaviour
                 }
                 // 로그인 실패 시
             });
+            return;
         }
         PlayGamesPlatform.Instance.ShowLeaderboardUI(LeaderboardId);
     }

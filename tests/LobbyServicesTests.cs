@@ -220,7 +220,7 @@ public class LobbyServicesTests : World
     }
 
     [Fact]
-    public void Without_sign_in_the_rank_is_unknown_and_the_board_still_opens_and_an_unlisted_player_is_not_ranked()
+    public void Without_sign_in_the_rank_is_unknown_and_the_board_stays_shut_and_an_unlisted_player_is_not_ranked()
     {
         Host.PlayGamesSignInFails = true;
         Lobby();
@@ -231,7 +231,7 @@ public class LobbyServicesTests : World
         Host.Frame();
         Assert.Equal(7777777, rank);
         gpgs.PlzShowLeaderboardUI();
-        Assert.Equal(new[] { Board }, PlayGamesPlatform.shownLeaderboards);
+        Assert.Empty(PlayGamesPlatform.shownLeaderboards);
 
         Host.PlayGamesSignInFails = false;
         gpgs.SignIn();
