@@ -153,14 +153,13 @@ public class GPGSManager : MonoBehaviour
         Destroy(temp, 5);
     }
     /// <summary>
-    /// Loops forever; it ends only when this component stops its coroutines or is destroyed, and
-    /// the null check covers frames after the text is destroyed.
+    /// Loops until the text is destroyed.
     /// </summary>
     public IEnumerator AfterTextBbongDisplayMSG(GameObject TextBbong)
     {
         float vSec = 0;
         yield return new WaitForSeconds(Random.Range(0.02f, 1f));
-        while (true)
+        while (TextBbong != null)
         {
             yield return new WaitForEndOfFrame();
             // Speed grows each frame, so the rise and the fade both accelerate; after 10 frames
