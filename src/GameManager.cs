@@ -1558,10 +1558,11 @@ foreach (EnemyUnit enemyUnit in m_CurrEnemyList) {
 
 public GameObject[] m_TextBox;
   int iCurrentTextBoxIndex;
+  Dictionary<GameObject, IEnumerator> m_TextBoxFadeRefs = new Dictionary<GameObject, IEnumerator>();
 
 /// <summary>
 /// m_TextBox is a ring of reusable boxes. When more messages come than there are boxes, the oldest
-/// box still showing is overwritten. The array must not be empty.
+/// box still showing is overwritten, and its old fade is stopped. The array must not be empty.
 /// </summary>
 public void DisplayMSGStat (string strText) {
 GameObject m_Text = m_TextBox[iCurrentTextBoxIndex];
@@ -1578,7 +1579,9 @@ m_Text.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 0));
 m_Text.GetComponent<Text>().color = new Color (1f, 1f, 1f);
 
 m_Text.transform.localPosition = new Vector3 (-90 + UnityEngine.Random.Range (-50, 50), 200 + UnityEngine.Random.Range (-50, 50), 0);
-StartCoroutine (AfterTextBbongDisplayMSG(m_Text));
+if (m_TextBoxFadeRefs.ContainsKey (m_Text)) StopCoroutine (m_TextBoxFadeRefs[m_Text]);
+m_TextBoxFadeRefs[m_Text] = AfterTextBbongDisplayMSG(m_Text);
+StartCoroutine (m_TextBoxFadeRefs[m_Text]);
 }
 
 
@@ -1597,7 +1600,9 @@ m_Text.transform.localRotation = Quaternion.Euler (new Vector3 (0, 0, 0));
 m_Text.GetComponent<Text>().color = new Color (1f, 1f, 1f);
 
 m_Text.transform.localPosition = new Vector3 (-90, 200, 0);
-StartCoroutine (AfterTextBbongDisplayMSG(m_Text));
+if (m_TextBoxFadeRefs.ContainsKey (m_Text)) StopCoroutine (m_TextBoxFadeRefs[m_Text]);
+m_TextBoxFadeRefs[m_Text] = AfterTextBbongDisplayMSG(m_Text);
+StartCoroutine (m_TextBoxFadeRefs[m_Text]);
 }
 
 
