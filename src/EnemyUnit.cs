@@ -191,11 +191,11 @@ public class EnemyUnit : MonoBehaviour {
 
         adj_prePos = gameObject.transform.position;
 
-        AdjustLevel();
-        // Units not spawned lively stay inactive until KickStart activates them and starts their
-        // AI.
+        // Units not spawned lively stay inactive until KickStart activates them, levels them and
+        // starts their AI.
         if (bCallLively == true)
         {
+            AdjustLevel();
             m_Animator.SetInteger("animation", 1);
             m_GameManager.m_CurrEnemyList.Add(this);
             AIBrainRef = AIBrain();

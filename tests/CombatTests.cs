@@ -426,6 +426,7 @@ public class CombatTests : World
         Host.Run(6.1f);
         Assert.True(game.UI_EndDisplay.gameObject.activeSelf);
 
+        game.iStageLv = 2;
         var survivor = Survivor(game, new Vector3(50, 0, 50), 1);
         survivor.transform.position = new Vector3(60, 0, 40);
         survivor.DMGReciever(999999, false);
@@ -434,6 +435,8 @@ public class CombatTests : World
         EnemyUnit risen = Assert.Single(game.m_CurrEnemyList);
         Assert.Equal(new Vector3(60, 0, 40), risen.transform.position);
         Assert.Equal(game.m_EnemyRoot.transform, risen.transform.parent);
+        int dmg = (int)(risen.iDMGa * 1.2f) * (risen.bIsElite ? 3 : 1);
+        Assert.Equal(dmg + (int)(dmg * 0.2f), risen.iDMG);     // levelled once, to stage level 2
         risen.transform.position = new Vector3(420, 0, 40);
         Host.Run(0.5f);
         Assert.True(risen.transform.position.y < -10);
