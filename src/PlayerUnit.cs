@@ -2388,7 +2388,7 @@ public class PlayerUnit : MonoBehaviour {
                             m_CurrVelocity = new Vector3(0, 0, 0);
 
                             // 공격 애니메이션 무작위 발생 : 우선순위별로 한방씩 발생시키기
-                            if (iATKType == 1 || iATKType == 3)
+                            if (iATKType == 1 || iATKType == 3 || iATKType == 4)
                             {
                                 // The integer Random.Range(11, 14) picks 11, 12 or 13, one of the
                                 // three melee animations.

@@ -353,6 +353,7 @@ public class CombatTests : World
     [InlineData(1)]
     [InlineData(2)]
     [InlineData(3)]
+    [InlineData(4)]
     public void A_guard_finds_a_zombie_and_hurts_it_with_a_blow_an_arrow_or_magic(int atkType)
     {
         var game = Quiet();
