@@ -22,6 +22,7 @@ public class Projectile : MonoBehaviour
     public Rigidbody m_RigidBody;
 
     public bool bThisWillbeDestroyed;
+    bool bHitEnemyUnit;
 
     public AudioSource[] m_AudioSources;
 
@@ -103,8 +104,9 @@ public class Projectile : MonoBehaviour
                 }
             }
         }
-        else if (coll.gameObject.tag.Equals("EnemyUnit"))
+        else if (coll.gameObject.tag.Equals("EnemyUnit") && !bHitEnemyUnit)
         {
+            bHitEnemyUnit = true;
             // A hit on the unit collider deals only 2 to 3 times the damage, and the float result
             // is truncated to int.
             coll.gameObject.GetComponentInParent<EnemyUnit>().DMGReciever((int)Random.Range((m_PlayerUnit.iBasicDMG + iAddedDMG) * 2f, (m_PlayerUnit.iBasicDMG + iAddedDMG) * 3f), false, true, m_GameManager.m_PlayerUnit, fEliteDmgMultiple);
@@ -128,7 +130,7 @@ public class Projectile : MonoBehaviour
             }
 
             // The sword keeps its rigidbody and colliders here, so it can still collide during the
-            // 3 seconds before it is destroyed.
+            // 3 seconds before it is destroyed, but it wounds a unit only once.
             Destroy(this.gameObject, 3f);
         }
         else if (coll.gameObject.tag.Equals("Env"))
