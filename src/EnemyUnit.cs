@@ -633,7 +633,7 @@ public class EnemyUnit : MonoBehaviour {
             for (int i=0; i<100; i++)
             {
                 vY += a;
-                gameObject.transform.Translate(new Vector3(m_CurrVelocity.x, vY, m_CurrVelocity.z));
+                gameObject.transform.Translate(new Vector3(m_CurrVelocity.x * 0.01f, vY, m_CurrVelocity.z * 0.01f));
                 yield return new WaitForEndOfFrame();
             }
             DMGReciever(999999, false, true, null, 1);
