@@ -2016,7 +2016,7 @@ public class PlayerUnit : MonoBehaviour {
                 fTempSearchRange = fSearchRange * 30;
             }
             // 만약 검색범위 내에 있고 체력이 0보다 큰 개체일 경우
-            if (iComparedValue <= fTempSearchRange && m_GameManager.m_CurrCompanionList[i].iCurrHP != 0)
+            if (iComparedValue <= fTempSearchRange && m_GameManager.m_CurrCompanionList[i].iCurrHP != 0 && m_GameManager.m_CurrCompanionList[i] != this)
             {
                 // 비교 결과가 이전 캐시값 보다 값이 작을 경우
                 if (iComparedValue < iCacheValue)
