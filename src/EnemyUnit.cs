@@ -1104,7 +1104,7 @@ public class EnemyUnit : MonoBehaviour {
                     }
 
                     GetComponent<BoxCollider>().enabled = false;
-                    GetComponentInChildren<BoxCollider>().enabled = false;
+                    GetComponentsInChildren<BoxCollider>()[1].enabled = false;
                     // If this unit was the aimed target, the marker is cleared and the aim is
                     // re-evaluated.
                     if (m_TargetArrow.activeSelf == true)
