@@ -2398,7 +2398,7 @@ public class PlayerUnit : MonoBehaviour {
                             else if (iATKType == 2)
                             {
                                 PlayAnimationRef11to13 = PlayAnimation(14);
-                                yield return StartCoroutine(PlayAnimation(14));
+                                yield return StartCoroutine(PlayAnimationRef11to13);
                             }
 
                             // 쿨타임 리셋 전 만큼 대기
