@@ -4073,6 +4073,7 @@ public class PlayerUnit : MonoBehaviour {
             AIBrainRef = AIBrain();
             StartCoroutine(AIBrainRef);
             StartCoroutine(SecCounter());
+            StartCoroutine(SlowUpdate());
         }
 
     }
