@@ -1816,6 +1816,8 @@ public class PlayerUnit : MonoBehaviour {
             }
             else
             {
+                if (m_MyMimip != null)
+                    m_MyMimip.SetActive(false);
                 m_GameManager.m_CurrCompanionList.Remove(this);
                 Destroy(gameObject, 1f);
             }
