@@ -398,6 +398,7 @@ public class PlayerUnit : MonoBehaviour {
     // 작동중인 애니메이션 코루틴
     private IEnumerator PlayAnimationRef11to13;
     private IEnumerator PlayAnimationRef5;
+    private IEnumerator bTradeAvailableTimerRef;
 
     //------------------------------------------------------ AI : 스텟 관련 변수
     // 낙하 중인지 판단하는 변수
@@ -2621,7 +2622,10 @@ public class PlayerUnit : MonoBehaviour {
             m_AudioSources[i].Play();
         }
         // 강제 상태 온 코루틴
-        StartCoroutine(bTradeAvailableTimer());
+        if (bTradeAvailableTimerRef != null)
+            StopCoroutine(bTradeAvailableTimerRef);
+        bTradeAvailableTimerRef = bTradeAvailableTimer();
+        StartCoroutine(bTradeAvailableTimerRef);
         // 체력이 남아있을 경우
         if (iCurrHP - iDMG > 0)
         {
@@ -3988,8 +3992,8 @@ public class PlayerUnit : MonoBehaviour {
         yield return new WaitForSeconds(0.05f);
         // 거래 상태를 해제한다
         BackTradeUI();
-        // Trading is refused for 2 seconds after each hit. Further hits start more timers, and the
-        // earliest one to finish turns trading back on.
+        // Trading is refused for 2 seconds after the latest hit: a further hit stops the running
+        // timer and starts a new one.
         bTradeAvailableSwitch = false;
         yield return new WaitForSeconds(2f);
         bTradeAvailableSwitch = true;
