@@ -398,7 +398,7 @@ public class PlayerUnit : MonoBehaviour {
     // 작동중인 애니메이션 코루틴
     private IEnumerator PlayAnimationRef11to13;
     private IEnumerator PlayAnimationRef5;
-    private IEnumerator bTradeAvailableTimerRef;
+    private int iTradeAvailableTimerCount;
 
     //------------------------------------------------------ AI : 스텟 관련 변수
     // 낙하 중인지 판단하는 변수
@@ -2622,10 +2622,7 @@ public class PlayerUnit : MonoBehaviour {
             m_AudioSources[i].Play();
         }
         // 강제 상태 온 코루틴
-        if (bTradeAvailableTimerRef != null)
-            StopCoroutine(bTradeAvailableTimerRef);
-        bTradeAvailableTimerRef = bTradeAvailableTimer();
-        StartCoroutine(bTradeAvailableTimerRef);
+        StartCoroutine(bTradeAvailableTimer());
         // 체력이 남아있을 경우
         if (iCurrHP - iDMG > 0)
         {
@@ -3989,14 +3986,16 @@ public class PlayerUnit : MonoBehaviour {
     // 거래 가능 상태 여부
     public IEnumerator bTradeAvailableTimer()
     {
+        int iThisTimer = ++iTradeAvailableTimerCount;
         yield return new WaitForSeconds(0.05f);
         // 거래 상태를 해제한다
         BackTradeUI();
-        // Trading is refused for 2 seconds after the latest hit: a further hit stops the running
-        // timer and starts a new one.
+        // Trading is refused for 2 seconds after the latest hit: only the newest timer, wherever
+        // it was started, turns trading back on.
         bTradeAvailableSwitch = false;
         yield return new WaitForSeconds(2f);
-        bTradeAvailableSwitch = true;
+        if (iThisTimer == iTradeAvailableTimerCount)
+            bTradeAvailableSwitch = true;
     }
 
     // 거래 UI 호출
