@@ -638,13 +638,13 @@ return;
 /// Returns true only on the first call after bIsDay has changed, then false until it changes again.
 /// </summary>
 public bool DayNightVarChecker () {
-bool bass = false;
+bool bReturn = false;
 if (bIsDaySaved != bIsDay) {
-bass = true;
+bReturn = true;
 bIsDaySaved = bIsDay;
-} else { bass = false;}
+} else { bReturn = false;}
 
-return bass;
+return bReturn;
 }
 
 
@@ -1267,12 +1267,12 @@ m_PlayerUnit.iCurrMP -= 2;
     }
 
 private Projectile SelectSword () {
-	Projectile bass = m_SwordList [0];
+	Projectile SelectedSword = m_SwordList [0];
 
         // Each sword is a uniform pick among owned groups. iPlayerOwnSwordGroup holds m_SwordList
         // indices, and it only holds 0 at start.
-        bass = m_SwordList[iPlayerOwnSwordGroup[Random.Range(0, iPlayerOwnSwordGroup.Count)]];
-        return bass;
+        SelectedSword = m_SwordList[iPlayerOwnSwordGroup[Random.Range(0, iPlayerOwnSwordGroup.Count)]];
+        return SelectedSword;
     }
     
     public void AutoToggle () {

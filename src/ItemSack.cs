@@ -96,22 +96,22 @@ public class ItemSack : MonoBehaviour {
                 if (Coll.GetComponentInParent<PlayerUnit>().m_PocketItemList.Count < 2)
                 {
                     // Index 0 is used if no item in the list matches iItemNum.
-                    int iTempcount = 0;
+                    int iItemIndex = 0;
                     for (int i = 0; i < m_GameManager.m_ItemList.Count; i++)
                     {
                         if (m_GameManager.m_ItemList[i].iNum == iItemNum)
                         {
-                            iTempcount = i;
+                            iItemIndex = i;
                             break;
                         }
                     }
-                    m_GameManager.m_PlayerUnit.m_PocketItemList.Add(m_GameManager.m_ItemList[iTempcount]);
+                    m_GameManager.m_PlayerUnit.m_PocketItemList.Add(m_GameManager.m_ItemList[iItemIndex]);
                     m_GameManager.m_PlayerUnit.ProcessItemSlotInfo();
 
                     if (BGMManager.bIsKorean)
-                        m_GameManager.DisplayMSG("획득: " + m_GameManager.m_ItemList[iTempcount].strName);
+                        m_GameManager.DisplayMSG("획득: " + m_GameManager.m_ItemList[iItemIndex].strName);
                     else
-                        m_GameManager.DisplayMSG("You Got a " + m_GameManager.m_ItemList[iTempcount].strName);
+                        m_GameManager.DisplayMSG("You Got a " + m_GameManager.m_ItemList[iItemIndex].strName);
                     Destroy(gameObject, 0.1f);
                 }
                 else

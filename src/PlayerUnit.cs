@@ -2712,10 +2712,10 @@ public class PlayerUnit : MonoBehaviour {
             if (m_GameManager.m_PlayerUnit.m_PocketItemList.Count < 2)
             {
                 // 즉시세 연산
-                TradeItemGroup sot = m_Civil.m_SellItems[0];
-                UnitItem m_SelectedUnitItem = sot.m_UnitItem;
+                TradeItemGroup m_SelectedTradeItem = m_Civil.m_SellItems[0];
+                UnitItem m_SelectedUnitItem = m_SelectedTradeItem.m_UnitItem;
                 // 골드가 충분할 경우
-                if (m_GameManager.m_PlayerUnit.iGold >= sot.iRealPrice)
+                if (m_GameManager.m_PlayerUnit.iGold >= m_SelectedTradeItem.iRealPrice)
                 {
 
                     BGMManager.Instance.SoundPlay(10);
@@ -2725,12 +2725,12 @@ public class PlayerUnit : MonoBehaviour {
                     else
                         m_GameManager.DisplayMSG("You Buyed a " + m_Civil.m_SellItems[0].m_UnitItem.strName + " Successfully");
                     // 플레이어 골드 차감
-                    m_GameManager.m_PlayerUnit.iGold -= sot.iRealPrice;
+                    m_GameManager.m_PlayerUnit.iGold -= m_SelectedTradeItem.iRealPrice;
                     // 구매 : 아이템을 옮김
                     m_GameManager.m_PlayerUnit.m_PocketItemList.Add(m_SelectedUnitItem);
                     m_Civil.m_PocketItemList.Remove(m_SelectedUnitItem);
                     // 초기화
-                    sot = null;
+                    m_SelectedTradeItem = null;
                     m_SelectedUnitItem = null;
                     // 정보 리프레쉬
                     m_GameManager.MassRefreshTradeItemInfo();
@@ -2771,8 +2771,8 @@ public class PlayerUnit : MonoBehaviour {
         // 사운드 운동
         BGMManager.Instance.SoundPlay(10);
         // 아이템 목록 가져오기
-        TradeItemGroup sot = m_Civil.m_BuyItems[0];
-        UnitItem m_SelectedUnitItem = sot.m_UnitItem;
+        TradeItemGroup m_SelectedTradeItem = m_Civil.m_BuyItems[0];
+        UnitItem m_SelectedUnitItem = m_SelectedTradeItem.m_UnitItem;
 
         // 플레이어 유닛의 아이템 슬롯 리스트 
         for (int i = 0; i < m_GameManager.m_PlayerUnit.m_PocketItemList.Count; i++)
@@ -2785,7 +2785,7 @@ public class PlayerUnit : MonoBehaviour {
                 StartCoroutine(NPCUseItem(m_GameManager.m_PlayerUnit.m_PocketItemList[i].iNum));
                 m_GameManager.m_PlayerUnit.m_PocketItemList.Remove(tempCacheItem);
                 // 팔아먹은놈 골드 챙겨받음
-                m_GameManager.m_PlayerUnit.iGold += sot.iRealPrice;
+                m_GameManager.m_PlayerUnit.iGold += m_SelectedTradeItem.iRealPrice;
                 // 판매 메시지 출력
                 if (BGMManager.bIsKorean)
                     m_GameManager.DisplayMSG("판매 성공");
@@ -2814,8 +2814,8 @@ public class PlayerUnit : MonoBehaviour {
         // 사운드 운동
         BGMManager.Instance.SoundPlay(10);
         // 아이템 목록 가져오기
-        TradeItemGroup sot = m_Civil.m_BuyItems[1];
-        UnitItem m_SelectedUnitItem = sot.m_UnitItem;
+        TradeItemGroup m_SelectedTradeItem = m_Civil.m_BuyItems[1];
+        UnitItem m_SelectedUnitItem = m_SelectedTradeItem.m_UnitItem;
 
         // 플레이어 유닛의 아이템 슬롯 리스트 
         for (int i = 0; i < m_GameManager.m_PlayerUnit.m_PocketItemList.Count; i++)
@@ -2827,7 +2827,7 @@ public class PlayerUnit : MonoBehaviour {
                 StartCoroutine(NPCUseItem(m_GameManager.m_PlayerUnit.m_PocketItemList[i].iNum));
                 m_GameManager.m_PlayerUnit.m_PocketItemList.Remove(tempCacheItem);
                 // 팔아먹은놈 골드 챙겨받음
-                m_GameManager.m_PlayerUnit.iGold += sot.iRealPrice;
+                m_GameManager.m_PlayerUnit.iGold += m_SelectedTradeItem.iRealPrice;
                 // 판매 메시지 출력
                 if (BGMManager.bIsKorean)
                     m_GameManager.DisplayMSG("판매 성공");

@@ -24,7 +24,7 @@ public class UnitLvUpDisplay : MonoBehaviour
 
     void GenerateLvUpComponents()
     {
-        int itemName = 0;
+        int iStatNum = 0;
         for (int i = 0; i < 3; i++)
         {
             m_PerkSlots[i].gameObject.SetActive(true);
@@ -36,28 +36,28 @@ public class UnitLvUpDisplay : MonoBehaviour
             {
                 m_PerkSlots[i].m_PerkStat.SetActive(true);
                 m_PerkSlots[i].iType = 1; // 능력치
-                itemName = Random.Range(0, 5);
-                if (itemName == 0)
+                iStatNum = Random.Range(0, 5);
+                if (iStatNum == 0)
                 {
                     m_PerkSlots[i].strStatName = "STR";
                     m_PerkSlots[i].Text_PerkDes.text = "DMG Up";
                 }
-                else if (itemName == 1)
+                else if (iStatNum == 1)
                 {
                     m_PerkSlots[i].strStatName = "CON";
                     m_PerkSlots[i].Text_PerkDes.text = "HP UP";
                 }
-                else if (itemName == 2)
+                else if (iStatNum == 2)
                 {
                     m_PerkSlots[i].strStatName = "DEX";
                     m_PerkSlots[i].Text_PerkDes.text = "SPD UP";
                 }
-                else if (itemName == 3)
+                else if (iStatNum == 3)
                 {
                     m_PerkSlots[i].strStatName = "INT";
                     m_PerkSlots[i].Text_PerkDes.text = "Increase\nSword";
                 }
-                else if (itemName == 4)
+                else if (iStatNum == 4)
                 {
                     m_PerkSlots[i].strStatName = "WIS";
                     m_PerkSlots[i].Text_PerkDes.text = "MP UP";
