@@ -690,13 +690,13 @@ m_Stars.gameObject.SetActive (false);
 m_Moons.gameObject.SetActive (false);
 
 // pers 1 sec, Degree 360 (day), 180 (half day, day, or night)
-fANGvelocity = 360 / (float) 126; // 360 : Max Motion Degree; one day = 126 sec
+fANGvelocity = 360 / 126f; // 360 : Max Motion Degree; one day = 126 sec
 fFramex = 0.15f; // per 0.15sec
 for (;;) {
 	// This is a realtime wait, so the sky keeps turning even when Time.timeScale is changed.
 	yield return new WaitForSecondsRealtime (fFramex);
 	m_SkyDomeRenderer.materials[0].mainTextureOffset = new Vector2(fxSky, 0f);
-	fxSky += fANGvelocity * fFramex / (float)360;
+	fxSky += fANGvelocity * fFramex / 360f;
 	lightTimeNum += fANGvelocity * fFramex;
 	m_Light.transform.localRotation = Quaternion.Euler (lightTimeNum % 360, -30, 0);
   
@@ -809,7 +809,7 @@ strTemp = "Some hiding zombies crawled over the ground...";
 }
 } else if (iMode == 2) {
 // At stage level 3 this summons 2 + (int)4.5 = 6 zombies.
-for (int i=0; i<(2 + (int)((float)iStageLv * 1.5f)); i++) {
+for (int i=0; i<(2 + (int)(iStageLv * 1.5f)); i++) {
 SummonMonster (m_EnemyRoot.transform, new Vector3 (Random.Range (- 150, 150), 0, Random.Range (- 150, 150)), false, true);
 }
 
@@ -949,7 +949,7 @@ strTemp = "Those who were hiding came out of courage.";
 }
 } else if (iMode == 2) {
 // The float range is truncated. At stage level 2 it is 3..4.99, so 3 or 4 survivors.
-for (int iCount = (int)Random.Range (1 + iStageLv, 2 + (float)iStageLv * 1.5f), i=0; i<iCount; i++) {
+for (int iCount = (int)Random.Range (1 + iStageLv, 2 + iStageLv * 1.5f), i=0; i<iCount; i++) {
 SummonCivil (m_EnemyRoot.transform, new Vector3 (Random.Range (- 150, 150), 0, Random.Range (- 150, 150)), false);
 }
 
@@ -973,7 +973,7 @@ strTemp = "옆 마을의 사람들이 도와주러 왔습니다!";
 strTemp = "The people of the next village came to help!"; 
 }
 } else if (iMode == 4) {
-for (int iCount = (int)Random.Range (1 + iStageLv, 2 + (float)iStageLv * 1.5f), i=0; i<iCount; i++) {
+for (int iCount = (int)Random.Range (1 + iStageLv, 2 + iStageLv * 1.5f), i=0; i<iCount; i++) {
 if (Random.Range (0,100) < 50) {
 SummonCivil (m_EnemyRoot.transform, new Vector3 (Random.Range (200, 250), 0, Random.Range (- 20, 20)), false);
 } else {
@@ -1219,7 +1219,7 @@ m_PlayerUnit.iCurrMP -= 2;
     Projectile m_Projectile;
     if (iSwordNum == 99) {
     Projectile m_RandomSword = SelectSword ();
-    m_Projectile = (Projectile)Instantiate (m_RandomSword, m_WeaponRoot.transform);
+    m_Projectile = Instantiate (m_RandomSword, m_WeaponRoot.transform);
 	m_Projectile.transform.position = new Vector3 (SummonOriginX, SummonOriginY, SummonOriginZ);
 	m_Projectile.transform.LookAt (new Vector3 (m_TargetVec2.x, 0, m_TargetVec2.y));
 	// LookAt points the forward axis at the target, and the extra 90 degrees on x tilts the sword
@@ -1237,7 +1237,7 @@ m_PlayerUnit.iCurrMP -= 2;
   	m_PlayerUnit.iCurrMP = 0;
   	}
     } else {
-    m_Projectile = (Projectile)Instantiate (m_SwordList[iSwordNum], m_WeaponRoot.transform);
+    m_Projectile = Instantiate (m_SwordList[iSwordNum], m_WeaponRoot.transform);
 	m_Projectile.transform.position = new Vector3 (SummonOriginX, SummonOriginY, SummonOriginZ);
 	m_Projectile.transform.LookAt (new Vector3 (m_TargetVec2.x, 0, m_TargetVec2.y));
 	m_Projectile.transform.Rotate (new Vector3 (90, 0, 0));

@@ -259,7 +259,7 @@ public class HeartManager : MonoBehaviour {
 
         // Enough time for iTotalHeartCount whole refills fills every slot at once; the division
         // truncates.
-        if ((int)((float)iDiffTimeSec / (float)iSecPerFillaHeart) >= iTotalHeartCount)
+        if (iDiffTimeSec / iSecPerFillaHeart >= iTotalHeartCount)
         {
             iCurrHeartCount = iTotalHeartCount;
         }

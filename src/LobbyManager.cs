@@ -230,7 +230,7 @@ public class LobbyManager : MonoBehaviour
 			if(iHourPermanent % 126 == 0)
 			{
 				//dayTime is Max 360degree
-				StartCoroutine(DayLightCalibrator(360 - (((float)lightTimeNum/126) * 126)));
+				StartCoroutine(DayLightCalibrator(360 - ((lightTimeNum/126) * 126)));
 			}
 			
 			if(iHour + 1 == 18)
@@ -310,7 +310,7 @@ public class LobbyManager : MonoBehaviour
 		// 360/126 degrees per second gives one full light turn in 126 real seconds. Each 0.15 s
 		// tick adds about 0.43 degrees, and the sky offset moves by the same fraction of one
 		// texture width.
-		fANGvelocity = (float)360f/126f;
+		fANGvelocity = 360f/126f;
 		fFramex = 0.15f;
 		
 		while(true)
@@ -419,7 +419,7 @@ public class LobbyManager : MonoBehaviour
 		{
 			float iX = m_TargetVec2.x + Random.Range(-5, 5);
 			float iZ = m_TargetVec2.y + Random.Range(-5, 5);
-			Projectile m_Projectile = (Projectile)Instantiate(SelectSword());
+			Projectile m_Projectile = Instantiate(SelectSword());
 			m_Projectile.transform.position = new Vector3(SummonOriginX, SummonOriginY, SummonOriginZ);
 			m_Projectile.transform.LookAt(new Vector3(m_TargetVec2.x, 0, m_TargetVec2.y));
 			m_Projectile.transform.Rotate(new Vector3(90, 0, 0));

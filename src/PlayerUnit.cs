@@ -920,7 +920,7 @@ public class PlayerUnit : MonoBehaviour {
             iCurrLevel = LevelDecider(0,true);
 
             // 기본 스킬지정
-            ChangeCurrSkill((int)UnityEngine.Random.Range(0, 3));
+            ChangeCurrSkill(UnityEngine.Random.Range(0, 3));
 
 
             // 스탯 저장된 데이터 로드
@@ -1111,7 +1111,7 @@ public class PlayerUnit : MonoBehaviour {
         }
 
         // 최대 수색 범위 갱신
-        iMaxDistance = m_GameManager.m_WorldMaxDistList[(int)(BGMManager.iWorldNum)];
+        iMaxDistance = m_GameManager.m_WorldMaxDistList[BGMManager.iWorldNum];
     }
 
     // 1초 간격 코루틴
@@ -3196,7 +3196,7 @@ public class PlayerUnit : MonoBehaviour {
                 m_Item1.GetComponent<Image>().sprite = (Sprite)Resources.Load("Image/Item/" + m_PocketItemList[0].strIMGName, typeof(Sprite));
             } else
             {
-                m_Item1.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[(int)m_PocketItemList[0].iSkillImgNum];
+                m_Item1.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[m_PocketItemList[0].iSkillImgNum];
             }
             Text_Item1.text = m_PocketItemList[0].strName;
             // 1번째 아이템 할당
@@ -3206,7 +3206,7 @@ public class PlayerUnit : MonoBehaviour {
                 m_Item2.GetComponent<Image>().sprite = (Sprite)Resources.Load("Image/Item/" + m_PocketItemList[1].strIMGName, typeof(Sprite));
             } else
             {
-                m_Item2.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[(int)m_PocketItemList[1].iSkillImgNum];
+                m_Item2.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[m_PocketItemList[1].iSkillImgNum];
             }
             Text_Item2.text = m_PocketItemList[1].strName;
         }
@@ -3224,7 +3224,7 @@ public class PlayerUnit : MonoBehaviour {
                 m_Item1.GetComponent<Image>().sprite = (Sprite)Resources.Load("Image/Item/" + m_PocketItemList[0].strIMGName, typeof(Sprite));
             } else
             {
-                m_Item1.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[(int)m_PocketItemList[0].iSkillImgNum];
+                m_Item1.GetComponent<Image>().sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[m_PocketItemList[0].iSkillImgNum];
             }
             Text_Item1.text = m_PocketItemList[0].strName;
             // 1번째 아이템은 EMPTY
@@ -3247,7 +3247,7 @@ public class PlayerUnit : MonoBehaviour {
     // 현재 스킬 이미지 인터페이스에 연결
     private void DisplayCurrSkillIMG()
     {
-        m_SkillBTNImage.sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[(int)m_CurrSkill.iIMGNum];
+        m_SkillBTNImage.sprite = Resources.LoadAll<Sprite>("Image/Item/80Skills/skill-icons")[m_CurrSkill.iIMGNum];
     }
 
     // 인스턴스 스킬 설정

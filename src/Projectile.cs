@@ -164,6 +164,6 @@ public class Projectile : MonoBehaviour
     /// </summary>
     public void DestructSelf(int sec)
     {
-        Destroy(this.gameObject, (float)sec);
+        Destroy(this.gameObject, sec);
     }
 }
