@@ -232,11 +232,9 @@ public class EnemyUnit : MonoBehaviour {
         StartCoroutine(AIBrainRef);
         if (BGMManager.bSoundOn == true)
         {
-            int iRand = 0;
-            iRand = 5;
             // The spawn cry always uses audio source 5, so m_AudioSources must have at least 6
             // entries.
-            m_AudioSources[iRand].Play();
+            m_AudioSources[5].Play();
         }
     }
 
@@ -250,8 +248,7 @@ public class EnemyUnit : MonoBehaviour {
             // sources 9 and 10 are picked.
             if (Random.Range(0, 1000) < 10 && BGMManager.bSoundOn == true)
             {
-                int iRand = 0;
-                iRand = Random.Range(9, 11);
+                int iRand = Random.Range(9, 11);
                 m_AudioSources[iRand].Play();
             }           
 
@@ -502,8 +499,7 @@ public class EnemyUnit : MonoBehaviour {
                 fCurrentATKCoolTime = 0.792f;
                 if (BGMManager.bSoundOn == true && Random.Range(0, 100) < 20)
                 {
-                    int iRand = 0;
-                    iRand = Random.Range(7, 9);
+                    int iRand = Random.Range(7, 9);
                     m_AudioSources[iRand].Play();
                 }
                 yield return new WaitForSeconds (fCurrentATKCoolTime - fATKActionDelay);
@@ -530,8 +526,7 @@ public class EnemyUnit : MonoBehaviour {
                 fCurrentATKCoolTime = 0.792f;
                 if (BGMManager.bSoundOn == true && Random.Range(0, 100) < 20)
                 {
-                    int iRand = 0;
-                    iRand = Random.Range(7, 9);
+                    int iRand = Random.Range(7, 9);
                     m_AudioSources[iRand].Play();
                 }
                 yield return new WaitForSeconds (fCurrentATKCoolTime - fATKActionDelay);
@@ -558,8 +553,7 @@ public class EnemyUnit : MonoBehaviour {
                 fCurrentATKCoolTime = 1f;
                 if (BGMManager.bSoundOn == true && Random.Range(0, 100) < 20)
                 {
-                    int iRand = 0;
-                    iRand = Random.Range(7, 9);
+                    int iRand = Random.Range(7, 9);
                     m_AudioSources[iRand].Play();
                 }
                 yield return new WaitForSeconds(fCurrentATKCoolTime - fATKActionDelay);
@@ -1005,8 +999,7 @@ public class EnemyUnit : MonoBehaviour {
 
     public float DistBetween (Vector3 target, Vector3 refer)
     {
-        float tempFloat = Mathf.Sqrt((target.x - refer.x) * (target.x - refer.x) + (target.y - refer.y) * (target.y - refer.y) + (target.z - refer.z) * (target.z - refer.z));
-        return tempFloat;
+        return Mathf.Sqrt((target.x - refer.x) * (target.x - refer.x) + (target.y - refer.y) * (target.y - refer.y) + (target.z - refer.z) * (target.z - refer.z));
     }    
 
     IEnumerator CancleAttackIEnumRef;
@@ -1042,8 +1035,7 @@ public class EnemyUnit : MonoBehaviour {
     {
         if (BGMManager.bSoundOn == true)
         {
-            int iRand = 0;
-            iRand = Random.Range(0, 3);
+            int iRand = Random.Range(0, 3);
             m_AudioSources[iRand].Play();
         }
 

@@ -1005,8 +1005,7 @@ private void OpenReturnGateSomeWhere () {
   	DisplayMSG ("Event: Time Winding Warp Gate has been opened SomeWhere");
   	}
 
-	ReturnGate = m_ReturnGate;
-	ReturnGate = Instantiate (ReturnGate, m_MagicRoot.transform);
+	ReturnGate = Instantiate (m_ReturnGate, m_MagicRoot.transform);
 
 	ReturnGate.transform.localScale = new Vector3 (30, 30, 30);
 

@@ -386,12 +386,7 @@ public class HeartManager : MonoBehaviour {
             // time credited.
             LastSavedTime = playerTempSaveData.LastSavedTime.ToLocalTime();
 
-            DateTime newVer_ServerPlayTime;
-
-            TimeSpan tempDiff;
-
-            newVer_ServerPlayTime = TimeNow.ToLocalTime();
-            tempDiff = newVer_ServerPlayTime.ToLocalTime() - LastSavedTime.ToLocalTime();
+            TimeSpan tempDiff = TimeNow.ToLocalTime() - LastSavedTime.ToLocalTime();
             // A clock set back gives a negative difference, which ChargeTimeSec credits as none.
             ChargeTimeSec((int)tempDiff.TotalSeconds);
         }

@@ -2581,12 +2581,11 @@ public class PlayerUnit : MonoBehaviour {
     // 실제 거리 계산 함수 공통화
     public float DistBetween(Vector3 target, Vector3 refer)
     {
-        float oparatedValue = Mathf.Sqrt(
+        return Mathf.Sqrt(
             (target.x - refer.x) * (target.x - refer.x)
             + (target.y - refer.y) * (target.y - refer.y)
             + (target.z - refer.z) * (target.z - refer.z)
             );
-        return oparatedValue;
     }
 
     // 공격 중단 함수
@@ -3035,13 +3034,13 @@ public class PlayerUnit : MonoBehaviour {
                 {
                     if (UnityEngine.Random.Range(0, 100) < 90)
                     {
-                        EnemyUnit temp =  m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
+                        m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
                         * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
                     0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), false, true);
                     }
                     else
                     {
-                        EnemyUnit temp = m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
+                        m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
                         * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
                     0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), true, true);
                     }
@@ -3482,7 +3481,7 @@ public class PlayerUnit : MonoBehaviour {
         if (iLvUpWindownCount > 0)
         {
             iLvUpWindownCount--;
-            GameObject tempObj = Instantiate(m_GameManager.m_LvUpDisplay, m_UIRootCanvas.transform);
+            Instantiate(m_GameManager.m_LvUpDisplay, m_UIRootCanvas.transform);
             // 슬로우 모션 작동
             Time.timeScale = 0.3f;
             m_GameManager.bIsGlobalPaused = true;

@@ -35,7 +35,6 @@ public class UIMenuPopUp : MonoBehaviour
         if (BGMManager.bMusicOn)
         {
             m_MusicSlider.value = 1f;
-            m_ColorSwappers = new ColorSwapper[0];
             m_ColorSwappers = m_MusicSlider.GetComponentsInChildren<ColorSwapper>();
             for (int i = 0; i < m_ColorSwappers.Length; i++)
             {
@@ -52,7 +51,6 @@ public class UIMenuPopUp : MonoBehaviour
             m_MusicSlider.value = 0f;
             MusicToggleBTN();
             BGMManager.Instance.MusicOff();
-            m_ColorSwappers = new ColorSwapper[0];
             m_ColorSwappers = m_MusicSlider.GetComponentsInChildren<ColorSwapper>();
             for (int i = 0; i < m_ColorSwappers.Length; i++)
             {
@@ -64,7 +62,6 @@ public class UIMenuPopUp : MonoBehaviour
         if (BGMManager.bSoundOn)
         {
             m_SoundSlider.value = 1f;
-            m_ColorSwappers = new ColorSwapper[0];
             m_ColorSwappers = m_SoundSlider.GetComponentsInChildren<ColorSwapper>();
             for (int i = 0; i < m_ColorSwappers.Length; i++)
             {
@@ -79,7 +76,6 @@ public class UIMenuPopUp : MonoBehaviour
             // The same applies to sound. The toggle turns it on, and the assignment below clears
             // it again.
             SoundToggleBTN();
-            m_ColorSwappers = new ColorSwapper[0];
             m_ColorSwappers = m_SoundSlider.GetComponentsInChildren<ColorSwapper>();
             for (int i = 0; i < m_ColorSwappers.Length; i++)
             {
