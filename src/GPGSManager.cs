@@ -12,7 +12,7 @@ using UnityEngine.SocialPlatforms;
 /// </summary>
 public class GPGSManager : MonoBehaviour
 {
-    private const string LeaderboardId = "YOUR_LEADERBOARD_ID";
+    public const string LeaderboardId = "YOUR_LEADERBOARD_ID";
 
     private static GPGSManager instance = null;
     public static GPGSManager Instance

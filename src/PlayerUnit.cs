@@ -2980,10 +2980,9 @@ public class PlayerUnit : MonoBehaviour {
             else
                 m_GameManager.DisplayMSG("Dimension Bomb has been used");
             SkillBlackHole tempBlackHole = Instantiate<SkillBlackHole>(m_GameManager.m_SkillBlackHole, m_GameManager.m_MagicRoot.transform);
-            // 0.017453292 converts degrees to radians. At a heading of 90 degrees the bomb lands
-            // 20 units along +x.
-            tempBlackHole.transform.position = new Vector3(gameObject.transform.position.x + 20 * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
-            0f, gameObject.transform.position.z + 20 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f));
+            // At a heading of 90 degrees the bomb lands 20 units along +x.
+            tempBlackHole.transform.position = new Vector3(gameObject.transform.position.x + 20 * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
+            0f, gameObject.transform.position.z + 20 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad));
             tempBlackHole.transform.localScale = new Vector3(15f, 15f, 1f);
         }
         else if (iNum == 10)
@@ -3028,21 +3027,21 @@ public class PlayerUnit : MonoBehaviour {
                 if (UnityEngine.Random.Range(0, 100) < 90)
                 {
                     m_GameManager.SummonCivil(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
-                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
-                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), false);
+                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
+                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad)), false);
                 } else
                 {
                     if (UnityEngine.Random.Range(0, 100) < 90)
                     {
                         m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
-                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
-                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), false, true);
+                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
+                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad)), false, true);
                     }
                     else
                     {
                         m_GameManager.SummonMonster(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
-                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
-                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), true, true);
+                        * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
+                    0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad)), true, true);
                     }
                 }
             }
@@ -3057,8 +3056,8 @@ public class PlayerUnit : MonoBehaviour {
                 else
                     m_GameManager.DisplayMSG("HelpMail Has been Sent");
                 m_GameManager.SummonCivil(m_GameManager.m_EnemyRoot.transform, new Vector3(gameObject.transform.position.x + 15
-                    * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f), 
-                0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f)), true);
+                    * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad), 
+                0f, gameObject.transform.position.z + 15 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad)), true);
             }
         }
         // 40 - 낡은 개체 경험치 주머니 부여
@@ -3137,8 +3136,8 @@ public class PlayerUnit : MonoBehaviour {
         ReturnGate = Instantiate<ItemReturnGate>(m_GameManager.m_ReturnGate, m_GameManager.m_MagicRoot.transform);
         ReturnGate.transform.localScale = new Vector3(30f, 30f, 30f);
         // The gate opens 50 units ahead of the facing direction.
-        ReturnGate.transform.position = new Vector3(gameObject.transform.position.x + 50 * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
-            0f, gameObject.transform.position.z + 50 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f));
+        ReturnGate.transform.position = new Vector3(gameObject.transform.position.x + 50 * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
+            0f, gameObject.transform.position.z + 50 * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad));
     }
 
     // 선택된 아이템을 사용
@@ -3380,9 +3379,9 @@ public class PlayerUnit : MonoBehaviour {
                 // Places the rift ahead along the facing, 7 + 5L units out. At level 1 it is 12
                 // units ahead and 20 wide.
                 DBreaker.transform.position = new Vector3(gameObject.transform.position.x
-                    + (7 + (m_CurrSkill.iCurrSkillLevel * 5)) * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f),
+                    + (7 + (m_CurrSkill.iCurrSkillLevel * 5)) * Mathf.Sin(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad),
                     0f, gameObject.transform.position.z
-                    + (7 + (m_CurrSkill.iCurrSkillLevel * 5)) * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * 0.017453292f));
+                    + (7 + (m_CurrSkill.iCurrSkillLevel * 5)) * Mathf.Cos(gameObject.transform.localRotation.eulerAngles.y * Mathf.Deg2Rad));
                 DBreaker.transform.localScale = new Vector3(10 + (m_CurrSkill.iCurrSkillLevel * 10), 10 + (m_CurrSkill.iCurrSkillLevel * 10), 1f);
                 // 20초 후 재사용
                 StartCoroutine(SkillCheckTimer(20));

@@ -198,7 +198,7 @@ public class UIEndDisplay : MonoBehaviour
 
         TempRankAdjustor("7777777");
 
-        Social.Active.LoadScores("YOUR_LEADERBOARD_ID", scores =>
+        Social.Active.LoadScores(GPGSManager.LeaderboardId, scores =>
         {
             if (scores != null)
             {

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class DayAndEndTests : World
 {
-    const string Board = "YOUR_LEADERBOARD_ID";
+    const string Board = GPGSManager.LeaderboardId;
 
     static bool Shown(GameManager game, string message) => game.m_TextBox.Any(box => box.GetComponent<Text>().text == message);
 

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 public class LobbyServicesTests : World
 {
-    const string Board = "YOUR_LEADERBOARD_ID";
+    const string Board = GPGSManager.LeaderboardId;
 
     string SavedHearts => File.ReadAllText(SavedFile("SaveData"));
 
