@@ -36,7 +36,7 @@ public class CombatTests : World
     static List<string> Numbers(EnemyUnit zombie) =>
         zombie.m_TextBoxs.Where(box => box.activeSelf).Select(box => box.GetComponent<Text>().text).ToList();
 
-    // ---- job 9: sword attack
+    // ---- sword attack
 
     [Fact]
     public void Touching_a_zombie_rains_owned_swords_on_it_for_MP_and_a_hit_wounds_body_and_unit_and_charges_SP()
@@ -114,7 +114,7 @@ public class CombatTests : World
         Assert.Equal(left, game.m_ProjectileList.Count(sword => sword));
     }
 
-    // ---- job 10: auto attack and shoot button
+    // ---- auto attack and shoot button
 
     [Fact]
     public void A_zombie_in_range_is_marked_the_shoot_button_and_auto_attack_fire_at_it_and_leaving_unmarks_it()
@@ -159,7 +159,7 @@ public class CombatTests : World
         Assert.True(player.m_ShootingSwordCoverIMG.activeSelf);
     }
 
-    // ---- job 11: moving the player
+    // ---- moving the player
 
     [Fact]
     public void The_sticks_walk_and_turn_the_player_and_sway_the_camera_while_the_HUD_GPS_and_minimap_follow()
@@ -249,7 +249,7 @@ public class CombatTests : World
         Assert.Equal(2, player.iState);
     }
 
-    // ---- job 12: zombies
+    // ---- zombies
 
     [Fact]
     public void A_zombie_chases_and_strikes_the_player_shaking_the_camera_and_dies_with_exp_and_a_loot_sack()
@@ -347,7 +347,7 @@ public class CombatTests : World
         Assert.Equal(120, player.iExp);
     }
 
-    // ---- job 13: survivors and guards
+    // ---- survivors and guards
 
     [Theory]
     [InlineData(1)]
