@@ -542,7 +542,6 @@ public class PlayerUnit : MonoBehaviour {
             iPotenCON = Random.Range(10,30);
             iPotenDEX = Random.Range(10,30);
             iPotenWIS = Random.Range(10,30);
-            // Each block runs a 2 second no-trade window after any hit, 0.05 seconds later.
             iPotenINT = Random.Range(10,30);
             /////////////////////////////////////
             bIsAborted = false;
