@@ -323,8 +323,8 @@ public class EnemyUnit : MonoBehaviour {
 
         // adj_currVel is the world-space displacement over the last frame, measured after the move
         // above.
-        adj_currVel = base.gameObject.transform.position - adj_prePos;
-        adj_prePos = base.gameObject.transform.position;
+        adj_currVel = gameObject.transform.position - adj_prePos;
+        adj_prePos = gameObject.transform.position;
     }
 
     void Accelerator(Vector3 dAcc)
